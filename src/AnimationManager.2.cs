@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Easing curve that maps a normalized time t to an eased value.
+/// </summary>
+public delegate float FCurveDelegate(float t);
