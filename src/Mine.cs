@@ -32,9 +32,9 @@ public class Mine : MonoBehaviour {
   Hitbox hitbox = col.GetComponent<Hitbox>();
 
   if (hitbox != null && hitbox.owner != owner) {
-   // activated is never set, so every enemy entry restarts the destroy timer and resets the
-   // radius.
+   // The first enemy entry arms the mine: it grows to the damage radius and goes in a second.
    if (!activated) {
+    activated = true;
     StartCoroutine(DestroyWithDelay(1));
     GetComponent<SphereCollider>().radius = damageRadius;
    }
