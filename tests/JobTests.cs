@@ -27,13 +27,16 @@ public class JobTests {
     [Fact]
     public void SelectionTurnsBothWaysLocksAndLoadsTheGame() {
         Play.ToSelection();
-        Play.Lines("0.5 Action00", "0.5 Action02");
+        Play.Lines("0.5 Action00");
         Assert.True(Shown("Card/Names/Red Hood"));
         Play.Lines("0.2 HorizontalL0=-1", "0.3");
         Assert.True(Shown("Card/Names/Wolfie"));
-        Play.Lines("0.2 HorizontalL0=1", "0.3", "0.2 HorizontalL0=1", "0.3");
+        Play.Lines("0.2 HorizontalL0=1", "0.3");
+        Assert.True(Shown("Card/Names/Red Hood"));
+        Play.Lines("0.2 HorizontalL0=1", "0.3", "0.5 Action02");
         Assert.True(Shown("Card/Names/Lumberjack"));
         Play.Lines("0.5 Action00");
+        Assert.True(Shown("Card/Locks/Lumberjack"));
         Assert.Equal("Menu", Application.loadedLevelName);
         Play.Lines("0.5 Action02");
         Assert.Equal("Game", Application.loadedLevelName);
@@ -118,9 +121,9 @@ public class JobTests {
         Assert.False(lumber.axe.activeSelf);
         Assert.Equal(70, wolf.Hp);
         Assert.Single(wolf.speedModifs);
-        Play.Lines("0.1 Action00");
+        Play.Lines("0.15", "0.1 Action00");
         Assert.Equal(0f, lumber.buttonActions[0].cooldownLeft);
-        Play.Lines("0.7");
+        Play.Lines("0.55");
         Assert.Equal(60, wolf.Hp);
         Assert.True(lumber.axe.activeSelf);
         Assert.Empty(Play.All<FlyingAxe>());
@@ -172,10 +175,13 @@ public class JobTests {
         Play.Put(red, 0f, 0f, 0f, 1f);
         Play.Put(wolf, 0f, 5f, 0f, 0f);
         Play.Lines("0.21 Action10");
-        Assert.Equal(7, Play.All<Bullet>().Length);
+        Bullet[] bullets = Play.All<Bullet>();
+        Assert.Equal(7, bullets.Length);
+        Assert.Equal(30f, Vector3.Angle(bullets[0].GetComponent<Rigidbody>().velocity, bullets[6].GetComponent<Rigidbody>().velocity), 1);
         Assert.True(red.transform.position.z < -0.8f);
         Play.Lines("1");
         Assert.Equal(65, wolf.Hp);
+        Assert.Equal(0, red.Kills);
         Assert.Equal(0.36f, red.ExtraProgress, 3);
         Assert.Empty(Play.All<Bullet>());
     }
@@ -206,6 +212,7 @@ public class JobTests {
         Assert.Equal(40f / 60f, GameManager.instance.playersHud[1].hp.value, 3);
         Assert.Equal(Color.red, Flash(grandma));
         grandma.Hp -= 40;
+        grandma.Hp -= 10;
         Assert.Equal(1, grandma.Deaths);
         Assert.True(grandma.Invincible);
         Play.Lines("3.2");
@@ -234,6 +241,7 @@ public class JobTests {
         PlayerCanvas bar = lumber.transform.Find("PlayerCanvas").GetComponent<PlayerCanvas>();
         Play.Put(lumber, 0f, 0f, 0f, 1f);
         Play.Put(wolf, 0f, 4f, 0f, 0f);
+        Assert.False(bar.hpExtra.activeSelf);
         Play.Lines("0.3 Action00");
         Assert.True(hud.attack0Cool.gameObject.activeSelf);
         Assert.InRange(hud.attack0Cool.value, 0.1f, 0.9f);
@@ -283,6 +291,8 @@ public class JobTests {
         Assert.Equal(new[] { 1, 2, 0 }, ScoreManager.lastResults.scores.Select(s => s.id));
         Assert.True(Shown("/Canvas/Panel2/Row0/Name: \"Player 2 - Red Hood\""));
         Assert.True(Shown("/Canvas/Panel2/Row0/TotalKills: \"3\""));
+        Assert.True(Shown("/Canvas/Panel2/Row0/Portrait/1"));
+        Assert.False(Shown("/Canvas/Panel2/Row0/Portrait/0"));
         Assert.False(Shown("/Canvas/Panel1/"));
         Assert.False(Shown("/Canvas/Panel2/Row3/"));
         Play.Lines("1 Action03");
@@ -329,9 +339,11 @@ public class JobTests {
         Play.Put(Play.Slot(2), 10f, 0f, 0f, 0f);
         Vector3 centre = new Vector3(10f, 0.5f, 5f);
         float before = Vector3.Angle(camera.forward, centre - camera.position);
-        Play.Lines("2");
+        Play.Lines("0.5");
         float after = Vector3.Angle(camera.forward, centre - camera.position);
-        Assert.InRange(after, 0.1f, before * 0.9f);
+        Assert.InRange(after, 1f, before - 1f);
+        Play.Lines("30");
+        Assert.InRange(Vector3.Angle(camera.forward, centre - camera.position), 0f, 0.5f);
     }
 
     [Fact]

@@ -6,17 +6,23 @@ using Xunit;
 public class RuleTests {
 
     [Fact]
-    public void MeleeConeCatchesAnEdgeOverlapButNotARivalBesideIt() {
+    public void MeleeConeHitsInsideAndOnEitherEdgeRayButNotBeside() {
         Play.Round(0, 2, 3, 1);
-        Player lumber = Play.Slot(0), ahead = Play.Slot(1), edge = Play.Slot(2), beside = Play.Slot(3);
+        Player lumber = Play.Slot(0), ahead = Play.Slot(1), inside = Play.Slot(2), edge = Play.Slot(3);
         Play.Put(lumber, 0f, 0f, 0f, 1f);
         Play.Put(ahead, 0f, 3f, 0f, 0f);
-        Play.Put(edge, 3f * Mathf.Sin(55f * Mathf.Deg2Rad), 3f * Mathf.Cos(55f * Mathf.Deg2Rad), 0f, 0f);
-        Play.Put(beside, 3f, 0f, 0f, 0f);
+        PutAt(inside, -30f);
+        PutAt(edge, 55f);
         Play.Lines("0.6 Action00");
-        Assert.Equal(50, ahead.Hp);
-        Assert.Equal(30, edge.Hp);
-        Assert.Equal(50, beside.Hp);
+        Assert.Equal(new[] { 50, 30, 20 }, new[] { ahead.Hp, inside.Hp, edge.Hp });
+        PutAt(inside, 90f);
+        PutAt(edge, -55f);
+        Play.Lines("0.6 Action00");
+        Assert.Equal(new[] { 20, 30, 0 }, new[] { ahead.Hp, inside.Hp, edge.Hp });
+    }
+
+    static void PutAt(Player p, float degrees) {
+        Play.Put(p, 3f * Mathf.Sin(degrees * Mathf.Deg2Rad), 3f * Mathf.Cos(degrees * Mathf.Deg2Rad), 0f, 0f);
     }
 
     [Fact]
