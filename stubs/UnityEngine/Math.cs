@@ -33,7 +33,6 @@ namespace UnityEngine {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
         public static float Angle(Vector3 from, Vector3 to) {
             float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
@@ -91,7 +90,6 @@ namespace UnityEngine {
                 }
                 return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
 
         static float Wrap(float a) {
@@ -159,7 +157,6 @@ namespace UnityEngine {
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Abs(float f) { return Math.Abs(f); }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Min(float a, float b) { return a < b ? a : b; }
@@ -174,7 +171,6 @@ namespace UnityEngine {
         public float r, g, b, a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color white { get { return new Color(1, 1, 1, 1); } }
@@ -190,12 +186,8 @@ namespace UnityEngine {
     public static class Random {
         static System.Random source = new System.Random();
 
-        public static void InitState(int seed) { source = new System.Random(seed); }
-
         /// <summary>An int from min up to, not including, max.</summary>
         public static int Range(int min, int max) { return max > min ? source.Next(min, max) : min; }
-
-        public static float Range(float min, float max) { return min + (float)source.NextDouble() * (max - min); }
 
         public static float value { get { return (float)source.NextDouble(); } }
     }

@@ -57,7 +57,6 @@ namespace UnityEngine {
 
         public void SetTrigger(string name) { triggers.Add(name); }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float f; floats.TryGetValue(name, out f); return f; }
         public void Play(string stateName) { state = stateName; }
     }
 

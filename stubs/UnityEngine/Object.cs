@@ -136,8 +136,6 @@ namespace UnityEngine {
                     AddComponent(t);
         }
 
-        public GameObject() : this("New Game Object") { }
-
         public bool activeInHierarchy {
             get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
