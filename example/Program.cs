@@ -79,12 +79,18 @@ public static class Program {
         var image = t.GetComponent<Image>();
         var sprite = t.GetComponent<SpriteRenderer>();
         var player = t.GetComponent<Player>();
+        var camera = t.GetComponent<Camera>();
+        var model = t.GetComponent<Renderer>();
         string shown = text != null ? "\"" + text.text + "\""
             : slider != null ? "value " + F(slider.value)
             : image != null ? "alpha " + F(image.color.a)
             : sprite != null ? "alpha " + F(sprite.color.a)
             : player != null ? player.GetType().Name + " at (" + F(t.position.x) + ", " + F(t.position.z) + ") hp " + player.Hp
+            : camera != null ? "at " + V(t.position) + " looking " + V(t.forward)
+            : model != null ? "at " + V(t.position) + " facing " + F(t.rotation.eulerAngles.y)
             : null;
+        if (shown != null && !t.localScale.Equals(Vector3.one))
+            shown += " scale " + F(t.localScale.x);
         if (shown != null)
             screen.AppendLine(path + ": " + shown);
         foreach (Transform child in t)
@@ -92,4 +98,6 @@ public static class Program {
     }
 
     static string F(float f) { return f.ToString("0.##", CultureInfo.InvariantCulture); }
+
+    static string V(Vector3 v) { return "(" + F(v.x) + ", " + F(v.y) + ", " + F(v.z) + ")"; }
 }

@@ -150,7 +150,9 @@ public static class Scenes {
         lumberjack.flyingAxePrefab = Add<FlyingAxe>("FlyingAxe", prefabs);
         lumberjack.flyingAxePrefab.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         lumberjack.flyingAxePrefab.GetComponent<SphereCollider>().radius = 1f;
+        lumberjack.flyingAxePrefab.gameObject.AddComponent<MeshRenderer>();
         lumberjack.lumberZonePrefab = Add<LumberZone>("LumberZone", prefabs);
+        lumberjack.lumberZonePrefab.gameObject.AddComponent<MeshRenderer>();
 
         RedHood redHood = Hero<RedHood>("RedHood", prefabs);
         GameObject bullet = Make("Bullet", prefabs, typeof(Bullet), typeof(MeshRenderer), typeof(Rigidbody), typeof(SphereCollider));
@@ -163,6 +165,7 @@ public static class Scenes {
         scythe.owner = redHood;
         scythe.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         scythe.GetComponent<SphereCollider>().radius = 3f;
+        scythe.gameObject.AddComponent<MeshRenderer>();
         redHood.scytheTrail = scythe.gameObject;
 
         GameManager manager = Add<GameManager>("GameManager", null);
