@@ -135,16 +135,20 @@ namespace UnityEngine {
                     body.transform.position += body.velocity * deltaTime;
 
             Collider[] colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
+            bool[] moving = colliders.Select(HasBody).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             var entering = new List<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++) {
+                Collider a = colliders[i];
+                Vector3 minA, maxA;
+                float rA;
+                a.Core(out minA, out maxA, out rA);
                 for (int j = i + 1; j < colliders.Length; j++) {
-                    Collider a = colliders[i], b = colliders[j];
-                    if (!HasBody(a) && !HasBody(b))
+                    Collider b = colliders[j];
+                    if (!moving[i] && !moving[j])
                         continue;
-                    Vector3 minA, maxA, minB, maxB;
-                    float rA, rB;
-                    a.Core(out minA, out maxA, out rA);
+                    Vector3 minB, maxB;
+                    float rB;
                     b.Core(out minB, out maxB, out rB);
                     if (Collider.Gap(minA, maxA, minB, maxB) < rA + rB) {
                         now.Add((a, b));
