@@ -129,11 +129,11 @@ public static class AnimationManager {
 
         Vector3 position = mover.transform.localEulerAngles;
         Vector3 offset = Vector3.zero;
-        // A z gap over 180 degrees interpolates with both ends shifted by 180 and adds 180 back
-        // when applying: 350 to 10 becomes 530 to 190.
+        // A z gap over 180 degrees interpolates with both ends shifted by 180 and wrapped, and adds
+        // 180 back when applying: 350 to 10 becomes 170 to 190.
         if (position.z - destination.z > 180 || position.z - destination.z < -180) {
-            position.z += 180;
-            destination.z += 180;
+            position.z = (position.z + 180) % 360;
+            destination.z = (destination.z + 180) % 360;
             offset.z = 180;
         }
         while (elapsedTime < time) {
@@ -154,8 +154,7 @@ public static class AnimationManager {
         Vector3 position = mover.transform.localEulerAngles;
         Vector3 offset = Vector3.zero;
         if (position.z - destination.z > 180 || position.z - destination.z < -180) {
-            // This overload wraps with % 360, unlike the one without a curve; 350 to 10 becomes
-            // 170 to 190.
+            // Wraps as the overload without a curve does; 350 to 10 becomes 170 to 190.
             position.z = (position.z + 180) % 360;
             destination.z = (destination.z + 180) % 360;
             offset.z = 180;

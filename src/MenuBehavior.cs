@@ -125,7 +125,7 @@ public class MenuBehavior : MonoBehaviour {
      // -----
      if (playerState[a] == 0) {
       // First press joins the player; a second press in state 1 locks the current hero.
-      SpawnPlayerSelection(a);
+      StartCoroutine(SpawnPlayerSelection(a));
       playerState[a]++;
      } else {
       StartCoroutine(LockPlayer(a));
@@ -225,7 +225,7 @@ public class MenuBehavior : MonoBehaviour {
  /// Joins a player: hides their "press button" panel and slides in their first hero card from the
  /// right.
  /// </summary>
- void SpawnPlayerSelection(int playerid) {
+ IEnumerator SpawnPlayerSelection(int playerid) {
   // Locks Player from input
   playerLock[playerid] = true;
 
@@ -249,7 +249,7 @@ public class MenuBehavior : MonoBehaviour {
   player.GetComponent<SelectionBehavior>().Fill(heroId[playerid]);
 
   StartCoroutine(AnimationManager.MoveToPosition(player, 0.3f, new Vector3(SCREEN_POSITIONS[playerid], 0f, 0f)));
-  StartCoroutine(AnimationManager.SetToScale(player, 0.3f, new Vector3(1f, 1f, 1f)));
+  yield return StartCoroutine(AnimationManager.SetToScale(player, 0.3f, new Vector3(1f, 1f, 1f)));
 
   // Saves active character sheet to future changes
   activeCharacterSheets[playerid] = player;

@@ -46,8 +46,7 @@ public class Mine : MonoBehaviour {
    }
 
    if (!contains) {
-    // Fixed 30 damage; the damage field is not used here.
-    hitbox.owner.Hp -= 30;
+    hitbox.owner.Hp -= damage;
     damagedEnemies.Add(hitbox.owner);
    }
   }

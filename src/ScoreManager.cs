@@ -51,11 +51,12 @@ public class ScoreManager : MonoBehaviour {
  }
 
  void Update() {
-  // Any player's button continues, but each press starts another End coroutine, so several presses
-  // add to round more than once.
+  // Any player's button continues; the first press stops this Update, so round goes up only once.
   for (int a = 0; a < 4; a++) {
    if (Input.GetButtonDown("Action0" + a)) {
     StartCoroutine(End());
+    enabled = false;
+    return;
    }
   }
  }

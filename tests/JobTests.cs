@@ -295,7 +295,7 @@ public class JobTests {
         Assert.False(Shown("/Canvas/Panel2/Row0/Portrait/0"));
         Assert.False(Shown("/Canvas/Panel1/"));
         Assert.False(Shown("/Canvas/Panel2/Row3/"));
-        Play.Lines("1 Action03");
+        Play.Lines("1 Action03 Action01");
         Assert.Equal("Game", Application.loadedLevelName);
         Assert.Equal(2, ScoreManager.lastResults.round);
 
@@ -376,6 +376,7 @@ public class JobTests {
         Play.Put(away, 0f, -14f, 0f, 0f);
         var mine = new GameObject("Mine", typeof(MeshRenderer), typeof(SphereCollider), typeof(Mine)).GetComponent<Mine>();
         mine.owner = owner;
+        mine.damage = 30;
         mine.GetComponent<SphereCollider>().isTrigger = true;
         Play.Lines("0.1");
         Assert.Equal(100, owner.Hp);

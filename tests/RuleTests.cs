@@ -118,7 +118,7 @@ public class RuleTests {
     }
 
     [Fact]
-    public void RotationWrapsOneWayWithoutACurveAndTheOtherWithIt() {
+    public void RotationTakesTheShortWayAcrossZeroWithOrWithoutACurve() {
         Play.Level("Winner");
         var host = new GameObject("Host", typeof(Hitbox)).GetComponent<Hitbox>();
         GameObject plain = new GameObject("Plain"), curved = new GameObject("Curved"), near = new GameObject("Near");
@@ -128,9 +128,10 @@ public class RuleTests {
         host.StartCoroutine(AnimationManager.SetToRotation(curved, 0.5f, new Vector3(0f, 0f, 10f), t => t));
         host.StartCoroutine(AnimationManager.SetToRotation(near, 0.5f, new Vector3(0f, 0f, 50f)));
         Play.Lines("0.25");
-        Assert.Equal(180f, plain.transform.localEulerAngles.z, 0);
-        float z = curved.transform.localEulerAngles.z;
-        Assert.True(Math.Min(z, 360f - z) < 0.5f, "z " + z);
+        foreach (GameObject o in new[] { plain, curved }) {
+            float z = o.transform.localEulerAngles.z;
+            Assert.True(Math.Min(z, 360f - z) < 0.5f, o.name + " z " + z);
+        }
         Assert.Equal(30f, near.transform.localEulerAngles.z, 0);
         Play.Lines("0.3");
         Assert.Equal(10f, plain.transform.localEulerAngles.z, 1);
