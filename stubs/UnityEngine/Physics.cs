@@ -136,21 +136,16 @@ namespace UnityEngine {
 
             Collider[] colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
             bool[] moving = colliders.Select(HasBody).ToArray();
+            var cores = colliders.Select(c => { c.Core(out Vector3 min, out Vector3 max, out float r); return (min, max, r); }).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             var entering = new List<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++) {
                 Collider a = colliders[i];
-                Vector3 minA, maxA;
-                float rA;
-                a.Core(out minA, out maxA, out rA);
                 for (int j = i + 1; j < colliders.Length; j++) {
                     Collider b = colliders[j];
                     if (!moving[i] && !moving[j])
                         continue;
-                    Vector3 minB, maxB;
-                    float rB;
-                    b.Core(out minB, out maxB, out rB);
-                    if (Collider.Gap(minA, maxA, minB, maxB) < rA + rB) {
+                    if (Collider.Gap(cores[i].min, cores[i].max, cores[j].min, cores[j].max) < cores[i].r + cores[j].r) {
                         now.Add((a, b));
                         if (!touching.Contains((a, b)))
                             entering.Add((a, b));
