@@ -386,8 +386,7 @@ public class MenuBehavior : MonoBehaviour {
  }
 
  /// <summary>
- /// Stick right: mirror of RotateLeft. The new card enters from 238 to the left, the same value as
- /// ROTATION_OFFSET.
+ /// Stick right: mirror of RotateLeft. The new card enters from ROTATION_OFFSET to the left.
  /// </summary>
  IEnumerator RotateRight(int playerid) {
   playerLock[playerid] = true;
@@ -412,7 +411,7 @@ public class MenuBehavior : MonoBehaviour {
   GameObject selectionTemplate = (GameObject)Instantiate(m_playerSelectionPrefabs[playerid]);
   selectionTemplate.transform.parent = m_selectionScreen.transform;
   // Guarantees conclusion
-  selectionTemplate.transform.localPosition = new Vector3(SCREEN_POSITIONS[playerid] - 238f, 0f, 0f);
+  selectionTemplate.transform.localPosition = new Vector3(SCREEN_POSITIONS[playerid] - ROTATION_OFFSET, 0f, 0f);
   selectionTemplate.transform.localScale = new Vector3(0f, 1f, 1f);
   // ------
    
