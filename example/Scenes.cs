@@ -77,7 +77,7 @@ public static class Scenes {
         Add<SpriteRenderer>("Drift", fade.transform).color = new Color(1f, 1f, 1f, 0f);
 
         Transform prefabs = Hidden("Prefabs", null).transform;
-        GameObject card = Make("Card", prefabs, typeof(RectTransform), typeof(SelectionBehavior));
+        GameObject card = Make("Card", prefabs, typeof(SelectionBehavior));
         var selectionCard = card.GetComponent<SelectionBehavior>();
         foreach (string holder in new[] { "Names", "Skills", "Portraits", "Stats", "Locks" }) {
             Transform root = Make(holder, card.transform).transform;

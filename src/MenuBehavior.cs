@@ -298,8 +298,6 @@ public class MenuBehavior : MonoBehaviour {
  IEnumerator LockPlayer(int playerid) {
   playerLock[playerid] = true;
 
-  RectTransform charTransform = (RectTransform)activeCharacterSheets[playerid].transform;
-
   // Guarantees conclusion
   activeCharacterSheets[playerid].transform.localScale = new Vector3(1f, 1f, 1f);
   // Snapping the old card to its final column position first keeps the exit slide exact even if a
@@ -317,7 +315,7 @@ public class MenuBehavior : MonoBehaviour {
     new Vector3(0f, 1f, 1f)));
   // ------
 
-  GameObject selectionTemplate = (GameObject)Instantiate(m_playerSelectionPrefabs[playerid]);
+  GameObject selectionTemplate = Instantiate(m_playerSelectionPrefabs[playerid]);
   selectionTemplate.transform.parent = m_selectionScreen.transform;
   // Guarantees conclusion
   selectionTemplate.transform.localPosition = new Vector3(SCREEN_POSITIONS[playerid] + ROTATION_OFFSET, 0f, 0f);
@@ -348,8 +346,6 @@ public class MenuBehavior : MonoBehaviour {
  IEnumerator RotateLeft(int playerid) {
   playerLock[playerid] = true;
 
-  RectTransform charTransform = (RectTransform)activeCharacterSheets[playerid].transform;
-
   // Guarantees conclusion
   activeCharacterSheets[playerid].transform.localScale = new Vector3(1f, 1f, 1f);
   activeCharacterSheets[playerid].transform.localPosition = new Vector3(SCREEN_POSITIONS[playerid], 0f, 0f);
@@ -365,7 +361,7 @@ public class MenuBehavior : MonoBehaviour {
     new Vector3(0f, 1f, 1f)));
   // ------
 
-  GameObject selectionTemplate = (GameObject)Instantiate(m_playerSelectionPrefabs[playerid]);
+  GameObject selectionTemplate = Instantiate(m_playerSelectionPrefabs[playerid]);
   selectionTemplate.transform.parent = m_selectionScreen.transform;
   // Guarantees conclusion
   selectionTemplate.transform.localPosition = new Vector3(SCREEN_POSITIONS[playerid] + ROTATION_OFFSET, 0f, 0f);
@@ -391,8 +387,6 @@ public class MenuBehavior : MonoBehaviour {
  IEnumerator RotateRight(int playerid) {
   playerLock[playerid] = true;
 
-  RectTransform charTransform = (RectTransform)activeCharacterSheets[playerid].transform;
-
   // Guarantees conclusion
   activeCharacterSheets[playerid].transform.localScale = new Vector3(1f, 1f, 1f);
   activeCharacterSheets[playerid].transform.localPosition = new Vector3(SCREEN_POSITIONS[playerid], 0f, 0f);
@@ -408,7 +402,7 @@ public class MenuBehavior : MonoBehaviour {
     new Vector3(0f, 1f, 1f)));
   // ------
 
-  GameObject selectionTemplate = (GameObject)Instantiate(m_playerSelectionPrefabs[playerid]);
+  GameObject selectionTemplate = Instantiate(m_playerSelectionPrefabs[playerid]);
   selectionTemplate.transform.parent = m_selectionScreen.transform;
   // Guarantees conclusion
   selectionTemplate.transform.localPosition = new Vector3(SCREEN_POSITIONS[playerid] - ROTATION_OFFSET, 0f, 0f);

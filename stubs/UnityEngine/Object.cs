@@ -59,7 +59,7 @@ namespace UnityEngine {
         }
 
         static GameObject CloneTree(GameObject original, Dictionary<Object, Object> map) {
-            var copy = new GameObject(original.name, original.transform.GetType());
+            var copy = new GameObject(original.name);
             copy.activeSelf = original.activeSelf;
             map[original] = copy;
             Transform from = original.transform, to = copy.transform;
@@ -128,12 +128,10 @@ namespace UnityEngine {
         public GameObject(string name, params Type[] components) {
             this.name = name;
             all.Add(this);
-            Type transformType = Array.Find(components, t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform);
-            transform = (Transform)Activator.CreateInstance(transformType, true);
+            transform = new Transform();
             Attach(transform);
             foreach (Type t in components)
-                if (!typeof(Transform).IsAssignableFrom(t))
-                    AddComponent(t);
+                AddComponent(t);
         }
 
         public bool activeInHierarchy {

@@ -91,6 +91,4 @@ namespace UnityEngine {
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
-
-    public class RectTransform : Transform { }
 }
