@@ -94,13 +94,13 @@ public static class AnimationManager {
 
         float elapsedTime = 0;
 
-        Vector3 position = mover.transform.localScale;
+        Vector3 startScale = mover.transform.localScale;
         while (elapsedTime < time) {
 
             yield return null;
 
             elapsedTime += Time.deltaTime * Speed;
-            mover.transform.localScale = (elapsedTime / time) * destination + (1 - elapsedTime / time) * position;
+            mover.transform.localScale = (elapsedTime / time) * destination + (1 - elapsedTime / time) * startScale;
         }
 
         mover.transform.localScale = destination;
@@ -110,14 +110,14 @@ public static class AnimationManager {
 
         float elapsedTime = 0;
 
-        Vector3 position = mover.transform.localScale;
+        Vector3 startScale = mover.transform.localScale;
         while (elapsedTime < time) {
 
             yield return null;
 
             elapsedTime += Time.deltaTime * Speed;
 
-            mover.transform.localScale = fCurve(elapsedTime / time) * destination + (1 - fCurve(elapsedTime / time)) * position;
+            mover.transform.localScale = fCurve(elapsedTime / time) * destination + (1 - fCurve(elapsedTime / time)) * startScale;
         }
 
         mover.transform.localScale = destination;
@@ -127,12 +127,12 @@ public static class AnimationManager {
 
         float elapsedTime = 0;
 
-        Vector3 position = mover.transform.localEulerAngles;
+        Vector3 startAngles = mover.transform.localEulerAngles;
         Vector3 offset = Vector3.zero;
         // A z gap over 180 degrees interpolates with both ends shifted by 180 and wrapped, and adds
         // 180 back when applying: 350 to 10 becomes 170 to 190.
-        if (position.z - destination.z > 180 || position.z - destination.z < -180) {
-            position.z = (position.z + 180) % 360;
+        if (startAngles.z - destination.z > 180 || startAngles.z - destination.z < -180) {
+            startAngles.z = (startAngles.z + 180) % 360;
             destination.z = (destination.z + 180) % 360;
             offset.z = 180;
         }
@@ -141,7 +141,7 @@ public static class AnimationManager {
             yield return null;
 
             elapsedTime += Time.deltaTime * Speed;
-            mover.transform.localEulerAngles = (elapsedTime / time) * destination + (1 - elapsedTime / time) * position + offset;
+            mover.transform.localEulerAngles = (elapsedTime / time) * destination + (1 - elapsedTime / time) * startAngles + offset;
         }
 
         mover.transform.localEulerAngles = destination + offset;
@@ -151,11 +151,11 @@ public static class AnimationManager {
 
         float elapsedTime = 0;
 
-        Vector3 position = mover.transform.localEulerAngles;
+        Vector3 startAngles = mover.transform.localEulerAngles;
         Vector3 offset = Vector3.zero;
-        if (position.z - destination.z > 180 || position.z - destination.z < -180) {
+        if (startAngles.z - destination.z > 180 || startAngles.z - destination.z < -180) {
             // Wraps as the overload without a curve does; 350 to 10 becomes 170 to 190.
-            position.z = (position.z + 180) % 360;
+            startAngles.z = (startAngles.z + 180) % 360;
             destination.z = (destination.z + 180) % 360;
             offset.z = 180;
         }
@@ -165,7 +165,7 @@ public static class AnimationManager {
 
             elapsedTime += Time.deltaTime * Speed;
 
-            mover.transform.localEulerAngles = fCurve(elapsedTime / time) * destination + (1 - fCurve(elapsedTime / time)) * position + offset;
+            mover.transform.localEulerAngles = fCurve(elapsedTime / time) * destination + (1 - fCurve(elapsedTime / time)) * startAngles + offset;
         }
 
         mover.transform.localEulerAngles = destination + offset;
